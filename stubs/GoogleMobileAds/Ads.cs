@@ -1,0 +1,98 @@
+// Stand-in for the ads SDK's types that src/GoogleMobileAds does not hold. There is no ad network
+// here: a load fills at once with a blank test ad, unless MobileAds.Fill is off.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        /// <summary>Stand-in only: false makes every load fail, as with no network.</summary>
+        public static bool Fill = true;
+
+        /// <summary>Starts the SDK for this run, with a fresh rewarded-video instance.</summary>
+        public static void Initialize(string appId) => RewardBasedVideoAd.instance = null;
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize();
+    }
+
+    public enum AdPosition
+    {
+        Top,
+    }
+
+    public class CustomNativeTemplateAd
+    {
+    }
+
+    public class InterstitialAd
+    {
+        bool loaded;
+
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId) { }
+
+        public void LoadAd(AdRequest request) => loaded = MobileAds.Fill;
+        public bool IsLoaded() => loaded;
+
+        /// <summary>Shows the loaded ad, which the viewer closes at once.</summary>
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class BannerView
+    {
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+
+        public void LoadAd(AdRequest request)
+        {
+            if (MobileAds.Fill) OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+        }
+
+        /// <summary>Nothing is drawn here.</summary>
+        public void Show() { }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        internal static RewardBasedVideoAd instance;
+        bool loaded;
+
+        public static RewardBasedVideoAd Instance => instance ??= new RewardBasedVideoAd();
+
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public void LoadAd(AdRequest request, string adUnitId) => loaded = MobileAds.Fill;
+        public bool IsLoaded() => loaded;
+
+        /// <summary>Plays the loaded video through: the reward, then the close.</summary>
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            OnAdRewarded?.Invoke(this, new Reward());
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
