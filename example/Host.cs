@@ -157,14 +157,16 @@ public class Host
         ?? EngineHost.SceneObjects.FirstOrDefault(g => g.name == name + "(Clone)")
         ?? throw new LookupException("no object " + name);
 
-    /// <summary>A component by its type name, or the object itself as "GameObject".</summary>
+    /// <summary>A component by the name of its type or a base type, or the object itself as "GameObject".</summary>
     static object Target(string objectName, string componentName)
     {
         GameObject obj = Find(objectName);
         return componentName == "GameObject" ? obj
-            : (object)obj.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == componentName)
+            : (object)obj.GetComponents<Component>().FirstOrDefault(c => Named(c.GetType(), componentName))
             ?? throw new LookupException("no component " + componentName + " on " + objectName);
     }
+
+    static bool Named(Type type, string name) => type != typeof(Component) && (type.Name == name || Named(type.BaseType, name));
 
     static MemberInfo Member(object target, string name) =>
         (MemberInfo)target.GetType().GetField(name) ?? target.GetType().GetProperty(name)

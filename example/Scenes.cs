@@ -194,6 +194,8 @@ public static class Scenes
         trigger.isTrigger = true;
         trigger.size = new Vector3(2, 1, 2);
         ItemLoadScript load = bed.AddComponent<ItemLoadScript>();
+        // Room for four quarters in each slot, so the bed fills by weight.
+        load.ItemMaxValue = 16;
         load.MaxWeight = 4;
         load.Weight = new int[4];
         load.ItemsInOne = new int[4];
@@ -241,16 +243,16 @@ public static class Scenes
         local.TextEn = new[] { Label("MoneyLabelEn", "Money"), Label("SettingsLabelEn", "Settings") };
     }
 
-    /// <summary>Loose items by the car: whole, halves, quarters and two engine parts.</summary>
+    /// <summary>Loose items by the car: four whole, two halves, four quarters and two engine parts.</summary>
     static void BuildItems()
     {
-        Item("Box", 1, 4, null, new Vector3(4, 0.5f, -3));
-        Item("Canister", 4, 2, null, new Vector3(4, 0.5f, -4));
-        Item("Toolbox", 5, 2, null, new Vector3(4, 0.5f, -5));
         for (int i = 0; i < 4; i++)
         {
+            Item("Box" + i, 1, 4, null, new Vector3(3, 0.5f, -3 - i));
             Item("Bottle" + i, 2, 1, null, new Vector3(5, 0.5f, -3 - i));
         }
+        Item("Canister", 4, 2, null, new Vector3(4, 0.5f, -3));
+        Item("Toolbox", 5, 2, null, new Vector3(4, 0.5f, -4));
         Item("LooseBattery", 8, 1, null, new Vector3(6, 0.5f, -3)).GetComponent<ItemPropertyScript>().Condition = 50;
         Item("LoosePlug", 14, 1, null, new Vector3(6, 0.5f, -4));
     }
@@ -387,6 +389,10 @@ public static class Scenes
         if (position.HasValue)
         {
             obj.transform.position = position.Value;
+        }
+        else
+        {
+            obj.transform.localPosition = Vector3.zero;
         }
         obj.SetActive(active);
         if (tag != null)

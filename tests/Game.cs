@@ -35,6 +35,9 @@ sealed class Game : IDisposable
 
     public void Wait(float seconds) => Run(FormattableString.Invariant($"wait {seconds}"));
 
+    /// <summary>One frame.</summary>
+    public void Frame() => Run("wait 0.02");
+
     public static GameObject Obj(string name) => EngineHost.SceneObjects.First(g => g.name == name);
 
     public static T Get<T>(string name) => Obj(name).GetComponent<T>();
