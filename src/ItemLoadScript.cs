@@ -138,7 +138,7 @@ public class ItemLoadScript : MonoBehaviour
                 {
                     // Counts how often this object already appears in ItemObjects. Any match means
                     // it is already loaded, and the contact is ignored.
-                    for (int i = 0; i < ItemMaxValue; i++)
+                    for (int i = 0; i < ItemObjects.Length; i++)
                     {
                         if (ItemObjects[i] == other.gameObject)
                         {
@@ -484,12 +484,12 @@ public class ItemLoadScript : MonoBehaviour
                                 }
                                 break;
                             }
-                            if (ItemsInOne[i] == 8)
+                            if (ItemsInOne[i] == 9)
                             {
                                 ItemProperty.SubPositionIndex = 1;
                                 ItemPosition[i].y = YPosition[ItemProperty.ItemIndex];
                                 GetObject.transform.localPosition = ItemPosition[i] - ItemPositionWeightScale2[0];
-                                ItemsInOne[i] = 9;
+                                ItemsInOne[i] = 10;
                                 Weight[i] = 2;
                                 ItemProperty.PositionIndex = i;
                                 ItemValue++;
@@ -595,12 +595,12 @@ public class ItemLoadScript : MonoBehaviour
                                 }
                                 break;
                             }
-                            if (ItemsInOne[i] == 9)
+                            if (ItemsInOne[i] == 10)
                             {
                                 ItemProperty.SubPositionIndex = 2;
                                 ItemPosition[i].y = YPosition[ItemProperty.ItemIndex];
                                 GetObject.transform.localPosition = ItemPosition[i] - ItemPositionWeightScale2[1];
-                                ItemsInOne[i] = 11;
+                                ItemsInOne[i] = 12;
                                 Weight[i] = 3;
                                 ItemProperty.PositionIndex = i;
                                 ItemValue++;
@@ -1241,8 +1241,8 @@ public class ItemLoadScript : MonoBehaviour
                                 }
                                 break;
                             }
-                            // Sub-place 1 is free here, so the item takes code 1: 4 + 1 = 5 and 8
-                            // + 1 = 9.
+                            // Sub-place 1 is free here, so the item takes code 1: 4 + 1 = 5 and 9
+                            // + 1 = 10.
                             if (ItemsInOne[i] == 4)
                             {
                                 ItemProperty.SubPositionIndex = 1;
@@ -1279,12 +1279,12 @@ public class ItemLoadScript : MonoBehaviour
                                 }
                                 break;
                             }
-                            if (ItemsInOne[i] == 8)
+                            if (ItemsInOne[i] == 9)
                             {
                                 ItemProperty.SubPositionIndex = 1;
                                 ItemPosition[i].y = YPosition[ItemProperty.ItemIndex];
                                 GetObject.transform.localPosition = ItemPosition[i] - ItemPositionWeightScale2[0];
-                                ItemsInOne[i] = 9;
+                                ItemsInOne[i] = 10;
                                 Weight[i] = 2;
                                 ItemProperty.PositionIndex = i;
                                 ItemValue++;
@@ -1395,12 +1395,12 @@ public class ItemLoadScript : MonoBehaviour
                                 }
                                 break;
                             }
-                            if (ItemsInOne[i] == 9)
+                            if (ItemsInOne[i] == 10)
                             {
                                 ItemProperty.SubPositionIndex = 2;
                                 ItemPosition[i].y = YPosition[ItemProperty.ItemIndex];
                                 GetObject.transform.localPosition = ItemPosition[i] - ItemPositionWeightScale2[1];
-                                ItemsInOne[i] = 11;
+                                ItemsInOne[i] = 12;
                                 Weight[i] = 3;
                                 ItemProperty.PositionIndex = i;
                                 ItemValue++;
@@ -1818,7 +1818,7 @@ public class ItemLoadScript : MonoBehaviour
         ItemsInOne[ItemProperty.PositionIndex] -= ItemProperty.SubPositionIndex;
         ItemValue--;
 
-        for (int i = 0; i < ItemMaxValue; i++)
+        for (int i = 0; i < ItemObjects.Length; i++)
         {
             if (ItemObjects[i] == ExitObject)
             {

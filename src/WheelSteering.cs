@@ -42,9 +42,8 @@ public class WheelSteering : MonoBehaviour
 
     public void Start()
     {
-        // Overwrites the default 900 limit, and gives 0 if the key is unset, which pins the wheel
-        // at centre.
-        RWC_Max = PlayerPrefs.GetInt("RWC_value");
+        // The saved limit, or the field's own 900 while none is saved.
+        RWC_Max = PlayerPrefs.GetInt("RWC_value", RWC_Max);
     }
 
 
