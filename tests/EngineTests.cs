@@ -98,6 +98,12 @@ public class EngineTests
         game.Run("call StartKey ActionScript TurnKey");
         Assert.False(Game.Get<AudioSource>("StarterSound").isPlaying);
         Assert.False(Car.isDrive);
+
+        game.Run("call Engine EngineScript EnterObjects LooseBattery 8");
+        game.Run("call Engine EngineScript ExitObjects 10 Starter(Clone)");
+        game.Frame();
+        Assert.True(Engine.Energy);
+        Assert.False(Engine.StarterCanStart);
     }
 
     [Fact]
