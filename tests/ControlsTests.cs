@@ -23,7 +23,7 @@ public class ControlsTests
         game.Frame();
         Assert.Equal(50f / 900f * 35f, Car.car_WheelAngle, 3);
         game.Run("touch SteeringWheel0 up 250 300");
-        game.Wait(0.5f);
+        game.Wait(0.1f);
         Assert.Equal(0f, CarCanvas.WheelAngle);
 
         // The setting limits the wheel to 180 degrees, and with spring-back off it stays there.
@@ -43,6 +43,7 @@ public class ControlsTests
         game.Wait(0.5f);
         Assert.Equal(-10f, CarCanvas.WheelAngleInt);
         Assert.Equal(-35f, Car.car_WheelAngle, 3);
+        game.Run("set CarCanvas CarCanvasScript WheelAngleInt -9.7");
         game.Run("call CarCanvas CarCanvasScript KeyUnMove");
         game.Wait(0.5f);
         Assert.Equal(0f, CarCanvas.WheelAngleInt);

@@ -48,6 +48,16 @@ public class EngineTests
         Assert.False(Car.isDrive);
         Assert.False(Shown("Smoke"));
         Assert.Equal(0, Engine.EngineRPM);
+
+        // One start in ten wears the starter, one in ten the battery.
+        for (int i = 0; i < 100; i++)
+        {
+            game.Run("call StartKey ActionScript TurnKey");
+            game.Run("call StartKey ActionScript TurnKey");
+        }
+        int starter = Engine.Starter.GetComponent<ItemPropertyScript>().Condition, battery = Engine.Battary.GetComponent<ItemPropertyScript>().Condition;
+        Assert.True(starter + battery < 200);
+        Assert.Equal((starter.ToString(), battery.ToString()), (SavedEngine(game).Attribute("EC_4").Value, SavedEngine(game).Attribute("EC_2").Value));
     }
 
     [Fact]
@@ -254,6 +264,9 @@ public class EngineTests
         Engine.Exhaust.GetComponent<ItemPropertyScript>().Condition = 0;
         game.Wait(0.05f);
         Assert.Equal(1f, Car.EngineSound.volume);
+        Engine.Exhaust.GetComponent<ItemPropertyScript>().Condition = 10;
+        game.Wait(0.05f);
+        Assert.Equal(0.5f, Car.MaxVolumeSet);
         game.Run("call Engine EngineScript ExitObjects 15 Exhaust(Clone)");
         game.Wait(0.05f);
         Assert.Equal(1f, Car.MaxVolumeSet);
