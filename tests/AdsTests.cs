@@ -50,7 +50,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void WithNothingLoadedShowsQueueAReloadAfter20SecondsAndAFailedBannerAfter60()
+    public void WithNothingLoadedShowsQueueAReloadAfter20SecondsAndAFailedBannerRetriesEvery60()
     {
         MobileAds.Fill = false;
         try
@@ -60,11 +60,15 @@ public class AdsTests
             Assert.False(Game.Obj("VideoButton").activeSelf);
             Assert.True(Ad.LoadingBanner);
 
-            // A failure while the banner waits does not restart its wait.
+            // A failure while the banner waits does not restart its wait; the retry's does.
             game.Wait(1);
             float waited = Ad.TimerBanner;
             game.Run("call Ad AdScript LoadBanner");
-            Assert.Equal(waited, Ad.TimerBanner);
+            game.Frame();
+            Assert.True(Ad.TimerBanner > waited);
+            game.Wait(60 - Ad.TimerBanner + 0.5f);
+            Assert.True(Ad.LoadingBanner);
+            Assert.InRange(Ad.TimerBanner, 0.3f, 0.6f);
 
             game.Run("call Canvas CanvasScript VideoPlay");
             game.Run("call Ad AdScript ShowAd");

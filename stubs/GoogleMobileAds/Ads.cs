@@ -1,6 +1,9 @@
 // Stand-in for the ads SDK's types that src/GoogleMobileAds does not hold. There is no ad network
-// here: a load fills at once with a blank test ad, unless MobileAds.Fill is off.
+// here: a load fills at once with a blank test ad, unless MobileAds.Fill is off; a failed load is
+// reported on the next frame, never inside the load call.
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -66,7 +69,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             if (MobileAds.Fill) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            else AdEvents.NextFrame(() => OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" }));
         }
 
         /// <summary>Nothing is drawn here.</summary>
@@ -93,6 +96,33 @@ namespace GoogleMobileAds.Api
             loaded = false;
             OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>Delivers the SDK's late reports from the frame loop.</summary>
+    class AdEvents : MonoBehaviour
+    {
+        static AdEvents instance;
+        readonly List<Action> pending = new List<Action>();
+
+        public static void NextFrame(Action report)
+        {
+            if (!instance)
+            {
+                instance = new GameObject("AdEvents").AddComponent<AdEvents>();
+                DontDestroyOnLoad(instance.gameObject);
+            }
+            instance.pending.Add(report);
+        }
+
+        void Update()
+        {
+            Action[] due = pending.ToArray();
+            pending.Clear();
+            foreach (Action report in due)
+            {
+                report();
+            }
         }
     }
 }
