@@ -42,7 +42,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public float distance;
-        public Collider collider;
     }
 
     public static class Physics
@@ -65,7 +64,7 @@ namespace UnityEngine
                     || near < 0 || near > far || near > maxDistance || found && near >= hitInfo.distance)
                     continue;
                 found = true;
-                hitInfo = new RaycastHit { point = origin + dir * near, distance = near, collider = box };
+                hitInfo = new RaycastHit { point = origin + dir * near, distance = near };
             }
             return found;
         }
