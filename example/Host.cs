@@ -177,17 +177,17 @@ public class Host
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
-    /// <summary>A number, true/false, x,y,z, or the name of a scene object.</summary>
+    /// <summary>A number, true/false, x,y,z (a rotation as Euler angles), or the name of a scene object.</summary>
     static object Parse(string text, Type type)
     {
         if (type == typeof(int)) return int.Parse(text, CultureInfo.InvariantCulture);
         if (type == typeof(float)) return Number(text);
         if (type == typeof(bool)) return bool.Parse(text);
         if (type == typeof(string)) return text;
-        if (type == typeof(Vector3))
+        if (type == typeof(Vector3) || type == typeof(Quaternion))
         {
             float[] v = text.Split(',').Select(Number).ToArray();
-            return new Vector3(v[0], v[1], v[2]);
+            return type == typeof(Vector3) ? new Vector3(v[0], v[1], v[2]) : (object)Quaternion.Euler(v[0], v[1], v[2]);
         }
         if (text == "null") return null;
         if (type == typeof(GameObject)) return Find(text);

@@ -160,7 +160,7 @@ public class ControlsTests
         Assert.Equal(-6.1f, main.localPosition.z, 3);
 
         // From 0 toward 350 the short way is down through 0.
-        Game.Obj("Car").transform.rotation = Quaternion.Euler(0, 350, 0);
+        game.Run("set Car Transform rotation 0,350,0");
         game.Frame();
         Assert.Equal(359.5f, camera.cameraAngle, 3);
         game.Wait(3);
