@@ -294,7 +294,7 @@ public static class Scenes
             GameObject wheel = Obj("TrafficWheel" + i, carObj.transform, position: new Vector3(i % 2 == 0 ? 39.2f : 40.8f, 0.4f, i < 2 ? 1.3f : -1.3f));
             traffic.WheelCollidersCar[i] = wheel.AddComponent<WheelCollider>();
             traffic.WheelCollidersCar[i].radius = 0.4f;
-            traffic.Wheels[i] = Obj("TrafficWheelMesh" + i, wheel.transform, position: wheel.transform.position).transform;
+            traffic.Wheels[i] = Obj("TrafficWheelMesh" + i, wheel.transform).transform;
         }
         traffic.WheelRationY = -0.35f;
         traffic.maxTorque = 300;
