@@ -39,6 +39,7 @@ public class CameraScript : MonoBehaviour
 
     public void Update()
     {
+        CameraFreeMode = CameraScrollkey.isOn;
     }
 
     public void FixedUpdate()

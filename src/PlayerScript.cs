@@ -15,15 +15,23 @@ public class PlayerScript : MonoBehaviour
         HandItemID = 0;
     }
 
+    // SystemScript has read the save in its Awake, so the saved control set is shown from the start.
+    void Start()
+    {
+        ResetCarControl();
+    }
+
     /// <summary>
     /// Shows the car controls of the chosen control set: ScrollObject has one entry per control
     /// set, and the others are hidden.
     /// </summary>
     public void ResetCarControl()
     {
+        // Found here, not through CarCanvas.Sys, which is set only in CarCanvasScript.Start.
+        SystemScript sys = GameObject.FindWithTag("SystemTag").GetComponent<SystemScript>();
         for (int i = 0; i < CarCanvas.ScrollObject.Length; i++)
         {
-            CarCanvas.ScrollObject[i].SetActive(i == CarCanvas.Sys.ControlSet);
+            CarCanvas.ScrollObject[i].SetActive(i == sys.ControlSet);
         }
     }
 }

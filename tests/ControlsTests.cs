@@ -166,9 +166,12 @@ public class ControlsTests
         game.Wait(3);
         Assert.Equal(350f, Game.Obj("CameraParent").transform.rotation.eulerAngles.y, 1);
 
-        // Free mode follows the scrollbar: 0.5 is 90 degrees, the short way up through 360.
-        game.Run("set Car CameraScript CameraFreeMode true");
+        // The toggle switches free mode, which follows the scrollbar: 0.5 is 90 degrees, the short way up through 360.
+        game.Run("set CameraToggle Toggle isOn true");
         game.Run("set CameraBar Scrollbar value 0.5");
+        // Update reads the toggle after that frame's FixedUpdate, so the camera turns from the next.
+        game.Frame();
+        Assert.Equal(350f, camera.cameraAngle, 1);
         game.Frame();
         Assert.Equal(355f, camera.cameraAngle, 1);
         game.Wait(3);

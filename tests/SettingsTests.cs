@@ -43,6 +43,10 @@ public class SettingsTests
         Assert.Equal(new[] { false, false, false, true }, new[] { 0, 1, 2, 3 }.Select(i => Game.Obj("Controls" + i).activeSelf));
         Assert.False(Game.Obj("Room1").activeSelf);
         Assert.True(Game.Obj("Room0").activeSelf);
+
+        // A second start shows the saved set's controls.
+        game.Start();
+        Assert.Equal(new[] { false, false, false, true }, new[] { 0, 1, 2, 3 }.Select(i => Game.Obj("Controls" + i).activeSelf));
     }
 
     [Fact]
