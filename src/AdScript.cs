@@ -135,13 +135,16 @@ public class AdScript : MonoBehaviour
 
     public void HandleOnAdClosed(object sender, EventArgs args)
     {
+        // A shown interstitial is used up, so the next load goes to a new one.
+        Inter = new InterstitialAd (AdInterID);
+        Inter.OnAdClosed += HandleOnAdClosed;
         LoadingInter = true;
     }
 
     /// <summary>
     /// Each call grants one reward, in this order: 10 fuel, then a discounted refuel, then money. A
-    /// flag is cleared only when its reward was applied. If SystemObject is missing, CarFuel stays
-    /// set and the next reward tries it again.
+    /// flag is cleared only when its reward was applied. If SystemObject (or, for the discount,
+    /// FuelObject) is missing, the flag stays set and the next reward tries it again.
     /// </summary>
     public void RewardForAd(int money)
     {
@@ -155,7 +158,7 @@ public class AdScript : MonoBehaviour
             }
         }
         else if (CarDiscont) {
-            if (FuelObject != null) {
+            if (FuelObject != null && SystemObject != null) {
                 // This fills by FuelValue and charges FuelNewPrice, then copies the car's fuel
                 // into the saved value.
                 FuelObject.Car.car_Fuel += FuelObject.FuelValue;

@@ -33,7 +33,7 @@ public class CheckCollisionScript : MonoBehaviour {
     }
     public void OnTriggerExit (Collider other) {
         if (other.gameObject.tag != "Terrain" && other.gameObject.tag != "Point") {
-            if (other.gameObject.tag == "Player" || other.gameObject.GetComponent<TraficCar> () != null || other.gameObject.GetComponentInParent<СarEngineScript> ()) {
+            if (other.gameObject.tag == "Player" || other.gameObject.tag == "Vehicle" || other.gameObject.GetComponent<TraficCar> () != null || other.gameObject.GetComponentInParent<СarEngineScript> ()) {
                 // isCollide clears when any car leaves, even with others still inside, while
                 // isFree follows the count.
                 isCollide = false;

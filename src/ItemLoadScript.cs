@@ -122,8 +122,8 @@ public class ItemLoadScript : MonoBehaviour
 
     /// <summary>
     /// Entry point for loading. The entering object needs an ItemPropertyScript and a Rigidbody, a
-    /// type outside 7 to 17, and OnCar false, and it must not already be tracked in ItemObjects.
-    /// Only then is it handed to PlaceItem.
+    /// type outside 7 to 17, and OnCar false, it must not already be tracked in ItemObjects, and
+    /// ItemValue must be below ItemMaxValue. Only then is it handed to PlaceItem.
     /// </summary>
     public void OnTriggerEnter(Collider other)
     {
@@ -146,7 +146,7 @@ public class ItemLoadScript : MonoBehaviour
                         }
                     }
 
-                    if (CheckItemInObjects == 0)
+                    if (CheckItemInObjects == 0 && ItemValue < ItemMaxValue)
                     {
                         // Player and Vehicle are looked up by tag on every accepted entry. A
                         // missing tagged object or component throws NullReferenceException here.
@@ -930,8 +930,7 @@ public class ItemLoadScript : MonoBehaviour
     public void PlaceItem()
     {
         // When ItemValue has reached ItemMaxValue nothing below runs. The item is neither
-        // parented, placed nor dropped, and it keeps the Rigidbody settings OnTriggerEnter gave
-        // it.
+        // parented, placed nor dropped, so OnTriggerEnter does not hand one over then.
         if (ItemValue < ItemMaxValue)
         {
             // Works on InObject rather than a parameter, so the caller must set InObject first, as

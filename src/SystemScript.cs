@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml.Linq;
 using UnityEngine;
@@ -130,8 +131,8 @@ public class SystemScript : MonoBehaviour
 		// The file is rebuilt whole from the fields each time; attributes not written here are
 		// lost from an older file.
 		XDocument xDocument = new XDocument (new object[] { main }); 
-		// float values go through XAttribute in invariant format, while float.Parse on load uses
-		// the current culture, so a comma-decimal locale can misread them.
+		// float values go through XAttribute in invariant format, and the loads read them back the
+		// same way, whatever the locale.
 		File.WriteAllText (Application.persistentDataPath + "/config.xml", xDocument.ToString ()); 
 	}
 	/// <summary>
@@ -152,7 +153,7 @@ public class SystemScript : MonoBehaviour
 				SteeringWheelBack = int.Parse(xml.Attribute("WheelBack").Value);
 				Language = int.Parse(xml.Attribute("Lang").Value);
 				Log = int.Parse(xml.Attribute("Log").Value);
-				Sensivity = float.Parse(xml.Attribute("Sensivity").Value);
+				Sensivity = float.Parse(xml.Attribute("Sensivity").Value, CultureInfo.InvariantCulture);
 				Money = int.Parse(xml.Attribute("Money").Value);
 				GameVersion = int.Parse(xml.Attribute("GameVersion").Value);
 				WheelSelected[0] = int.Parse(xml.Attribute("W_1").Value);
@@ -160,27 +161,27 @@ public class SystemScript : MonoBehaviour
 				WheelSelected[2] = int.Parse(xml.Attribute("W_3").Value);
 				WheelSelected[3] = int.Parse(xml.Attribute("W_4").Value);
 				SteeringSelected = int.Parse(xml.Attribute("Steering").Value);
-				CarFuel = float.Parse (xml.Attribute ("Fuel").Value); 
-				JerrycanFuel = float.Parse (xml.Attribute ("JFuel").Value); 
-				bodyColor.x = float.Parse(xml.Attribute("R").Value);
-				bodyColor.y = float.Parse(xml.Attribute("G").Value);
-				bodyColor.z = float.Parse(xml.Attribute("B").Value);
+				CarFuel = float.Parse (xml.Attribute ("Fuel").Value, CultureInfo.InvariantCulture); 
+				JerrycanFuel = float.Parse (xml.Attribute ("JFuel").Value, CultureInfo.InvariantCulture); 
+				bodyColor.x = float.Parse(xml.Attribute("R").Value, CultureInfo.InvariantCulture);
+				bodyColor.y = float.Parse(xml.Attribute("G").Value, CultureInfo.InvariantCulture);
+				bodyColor.z = float.Parse(xml.Attribute("B").Value, CultureInfo.InvariantCulture);
 				Pricep = int.Parse(xml.Attribute("Pricep").Value);
 				YouTubers[0] = int.Parse(xml.Attribute("YT_1").Value);
 				YouTubers[1] = int.Parse(xml.Attribute("YT_2").Value);
 				YouTubers[2] = int.Parse(xml.Attribute("YT_3").Value);
-				wheelColor[0].x = float.Parse(xml.Attribute("R_1").Value);
-				wheelColor[0].y = float.Parse(xml.Attribute("G_1").Value);
-				wheelColor[0].z = float.Parse(xml.Attribute("B_1").Value);
-				wheelColor[1].x = float.Parse(xml.Attribute("R_2").Value);
-				wheelColor[1].y = float.Parse(xml.Attribute("G_2").Value);
-				wheelColor[1].z = float.Parse(xml.Attribute("B_2").Value);
-				wheelColor[2].x = float.Parse(xml.Attribute("R_3").Value);
-				wheelColor[2].y = float.Parse(xml.Attribute("G_3").Value);
-				wheelColor[2].z = float.Parse(xml.Attribute("B_3").Value);
-				wheelColor[3].x = float.Parse(xml.Attribute("R_4").Value);
-				wheelColor[3].y = float.Parse(xml.Attribute("G_4").Value);
-				wheelColor[3].z = float.Parse(xml.Attribute("B_4").Value);
+				wheelColor[0].x = float.Parse(xml.Attribute("R_1").Value, CultureInfo.InvariantCulture);
+				wheelColor[0].y = float.Parse(xml.Attribute("G_1").Value, CultureInfo.InvariantCulture);
+				wheelColor[0].z = float.Parse(xml.Attribute("B_1").Value, CultureInfo.InvariantCulture);
+				wheelColor[1].x = float.Parse(xml.Attribute("R_2").Value, CultureInfo.InvariantCulture);
+				wheelColor[1].y = float.Parse(xml.Attribute("G_2").Value, CultureInfo.InvariantCulture);
+				wheelColor[1].z = float.Parse(xml.Attribute("B_2").Value, CultureInfo.InvariantCulture);
+				wheelColor[2].x = float.Parse(xml.Attribute("R_3").Value, CultureInfo.InvariantCulture);
+				wheelColor[2].y = float.Parse(xml.Attribute("G_3").Value, CultureInfo.InvariantCulture);
+				wheelColor[2].z = float.Parse(xml.Attribute("B_3").Value, CultureInfo.InvariantCulture);
+				wheelColor[3].x = float.Parse(xml.Attribute("R_4").Value, CultureInfo.InvariantCulture);
+				wheelColor[3].y = float.Parse(xml.Attribute("G_4").Value, CultureInfo.InvariantCulture);
+				wheelColor[3].z = float.Parse(xml.Attribute("B_4").Value, CultureInfo.InvariantCulture);
 				///// engine /////
 				XElement all = xml.Element("Engine_1");
 				// E_1..E_13 and EC_1..EC_13 map to indexes 0..12, so both arrays need at least 13
@@ -266,11 +267,11 @@ public class SystemScript : MonoBehaviour
 			WheelSelected[2] = int.Parse(xml.Attribute("W_3").Value);
 			WheelSelected[3] = int.Parse(xml.Attribute("W_4").Value);
 			SteeringSelected = int.Parse(xml.Attribute("Steering").Value);
-			CarFuel = float.Parse (xml.Attribute ("Fuel").Value); 
-			JerrycanFuel = float.Parse (xml.Attribute ("JFuel").Value); 
-			bodyColor.x = float.Parse(xml.Attribute("R").Value);
-			bodyColor.y = float.Parse(xml.Attribute("G").Value);
-			bodyColor.z = float.Parse(xml.Attribute("B").Value);
+			CarFuel = float.Parse (xml.Attribute ("Fuel").Value, CultureInfo.InvariantCulture); 
+			JerrycanFuel = float.Parse (xml.Attribute ("JFuel").Value, CultureInfo.InvariantCulture); 
+			bodyColor.x = float.Parse(xml.Attribute("R").Value, CultureInfo.InvariantCulture);
+			bodyColor.y = float.Parse(xml.Attribute("G").Value, CultureInfo.InvariantCulture);
+			bodyColor.z = float.Parse(xml.Attribute("B").Value, CultureInfo.InvariantCulture);
 			Pricep = int.Parse(xml.Attribute("Pricep").Value);
 			YouTubers[0] = int.Parse(xml.Attribute("YT_1").Value);
 			YouTubers[1] = int.Parse(xml.Attribute("YT_2").Value);

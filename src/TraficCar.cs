@@ -34,12 +34,12 @@ public class TraficCar : MonoBehaviour
   private void Update()
   {
 
-    // maxSpeed is reset from maxSpeedRatio every frame before any use, and Brake quarters it: a
-    // ratio of 8 gives 2.
+    // maxSpeed is taken from maxSpeedRatio every frame before any use, Brake quarters it (a ratio
+    // of 8 gives 2), and the turn limit the previous frame left in it caps it.
     if (Brake)
-      maxSpeed = maxSpeedRatio / 4;
+      maxSpeed = Mathf.Min(maxSpeedRatio / 4, maxSpeed);
     else
-      maxSpeed = maxSpeedRatio;
+      maxSpeed = Mathf.Min(maxSpeedRatio, maxSpeed);
 
     if (IsDrive && PointPath != null && !Stop)
     {
@@ -85,25 +85,30 @@ public class TraficCar : MonoBehaviour
       WheelCollidersCar[2].brakeTorque = maxBrake;
       WheelCollidersCar[3].brakeTorque = maxBrake;
     }
-    else
+    // Without a stop, the speed brake set above stays on.
+    else if (maxSpeed >= gameObject.GetComponent<Rigidbody>().velocity.magnitude * 0.75f)
     {
       WheelCollidersCar[2].brakeTorque = 0;
       WheelCollidersCar[3].brakeTorque = 0;
     }
-    LockAt.transform.LookAt(PointPath.transform);
+    if (PointPath != null)
+      LockAt.transform.LookAt(PointPath.transform);
     // This uses localRotation, so Angle is measured relative to LockAt's parent.
     Angle = LockAt.GetComponent<Transform>().transform.localRotation.eulerAngles.y;
 
-    // eulerAngles.y is in 0..360: 200 becomes -43 and 90 becomes 43.
+    // eulerAngles.y is in 0..360: 200 becomes -43, 330 becomes -30 and 90 becomes 43.
     if (Angle < 317 && Angle > 180)
       Angle = -43;
+    if (Angle >= 317)
+      Angle -= 360;
     if (Angle > 43 && Angle < 180)
       Angle = 43;
-    Distance = Vector3.Distance(LockAt.transform.position, PointPath.transform.position);
+    if (PointPath != null)
+      Distance = Vector3.Distance(LockAt.transform.position, PointPath.transform.position);
     // Between 3 and 10 units from the point, steering is halved.
     if (Distance <= 10f && Distance >= 3f)
       Angle = Angle * 0.5f;
-    if (Angle < 325 && Angle > 180 || Angle > 35 && Angle < 180)
+    if (Angle < -35 || Angle > 35 && Angle < 180)
     {
       maxSpeed = 2f;
     }

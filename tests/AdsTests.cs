@@ -47,6 +47,17 @@ public class AdsTests
         Assert.Equal(285, Sys.Money);
         Assert.False(Ad.CarDiscont);
         Assert.Equal("285", XDocument.Load(game.Config).Root.Attribute("Money").Value);
+
+        // Until the system object is found again, the discount waits with nothing applied.
+        game.Run("set Ad AdScript SystemObject null");
+        game.Run("call FuelStation FuelScript VideoDiscont");
+        Assert.Equal(60f, Game.Get<СarEngineScript>("Car").car_Fuel);
+        Assert.True(Ad.CarDiscont);
+
+        // A shown interstitial is used up: the reload 20 seconds later goes to a new one.
+        game.Run("call Ad AdScript ShowAd");
+        game.Wait(20.5f);
+        Assert.True(Ad.InterIsLoaded);
     }
 
     [Fact]

@@ -69,6 +69,11 @@ public class CargoBedTests
         Assert.Null(Game.Obj("Bottle1").transform.parent);
         Assert.True(Game.Get<Rigidbody>("Bottle1").useGravity);
         Assert.Equal(4, Bed.ItemValue);
+
+        // At the item cap the bed leaves an item alone, so it falls as before.
+        game.Run("set CargoBed ItemLoadScript ItemMaxValue 4");
+        game.Run("trigger CargoBed enter Bottle2");
+        Assert.True(Game.Get<Rigidbody>("Bottle2").useGravity);
     }
 
     [Fact]

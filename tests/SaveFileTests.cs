@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Xml.Linq;
 using Xunit;
@@ -20,6 +21,22 @@ public class SaveFileTests
         game.Start();
         Assert.Equal(250, Sys.Money);
         Assert.Equal("$250", Game.Get<UnityEngine.UI.Text>("MoneyText").text);
+
+        // Fractions read back the same under a locale with a decimal comma.
+        game.Run("set System SystemScript CarFuel 12.5");
+        game.Run("key P");
+        game.Frame();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            game.Start();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        Assert.Equal(12.5f, Sys.CarFuel);
     }
 
     [Fact]

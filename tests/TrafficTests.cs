@@ -15,7 +15,7 @@ public class TrafficTests
         Assert.Equal(4f, Traffic.maxSpeed);
 
         // (point, steer angle, speed limit after the turn check): sharp right, slight right, near.
-        var cases = new[] { ("90,0,1", 43f, 2f), ("51,0,31", 20.1f, 4f), ("45,0,5", 21.5f, 4f) };
+        var cases = new[] { ("90,0,1", 43f, 2f), ("51,0,31", 20.1f, 4f), ("45,0,5", 21.5f, 4f), ("37,0,6", -15.5f, 4f) };
         foreach (var (point, angle, speed) in cases)
         {
             game.Run("set PathPoint Transform position " + point);
@@ -27,11 +27,23 @@ public class TrafficTests
         game.Frame();
         Assert.Equal(-43f, Traffic.WheelCollidersCar[0].steerAngle);
 
+        // In a sharp turn the limit of 2 holds from the next frame: no torque, and the speed brake.
+        game.Run("set TrafficCar Rigidbody velocity 0,0,3");
+        game.Frame();
+        Assert.Equal(0f, Traffic.WheelCollidersCar[2].motorTorque);
+        Assert.Equal(400f, Traffic.WheelCollidersCar[3].brakeTorque);
+
         // Wheel meshes sit on the ground under them, and go back to their collider without it.
         Assert.Equal(0.35f, Game.Obj("TrafficWheelMesh0").transform.position.y, 4);
         game.Run("call Ground GameObject SetActive false");
         game.Frame();
         Assert.Equal(Vector3.zero, Game.Obj("TrafficWheelMesh3").transform.localPosition);
+
+        // With no point to follow, the frame still runs through.
+        game.Run("set TrafficCar TraficCar PointPath null");
+        game.Run("set TrafficCar Rigidbody velocity 0,0,1");
+        game.Frame();
+        Assert.Equal(1f, Traffic.Speed);
     }
 
     [Fact]
@@ -62,6 +74,12 @@ public class TrafficTests
         Assert.False(Traffic.Stop);
         Assert.Equal(0f, Traffic.WheelCollidersCar[2].brakeTorque);
         Assert.Equal(300f, Traffic.WheelCollidersCar[2].motorTorque);
+
+        // Any object tagged as a vehicle is counted out as it was counted in.
+        game.Run("set Box0 GameObject tag Vehicle");
+        game.Run("trigger FrontZone enter Box0");
+        game.Run("trigger FrontZone exit Box0");
+        Assert.True(Front.isFree);
     }
 
     [Fact]

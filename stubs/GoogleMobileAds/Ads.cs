@@ -38,15 +38,16 @@ namespace GoogleMobileAds.Api
     {
     }
 
+    /// <summary>Single-use: once shown, it loads no more.</summary>
     public class InterstitialAd
     {
-        bool loaded;
+        bool loaded, shown;
 
         public event EventHandler<EventArgs> OnAdClosed;
 
         public InterstitialAd(string adUnitId) { }
 
-        public void LoadAd(AdRequest request) => loaded = MobileAds.Fill;
+        public void LoadAd(AdRequest request) => loaded = MobileAds.Fill && !shown;
         public bool IsLoaded() => loaded;
 
         /// <summary>Shows the loaded ad, which the viewer closes at once.</summary>
@@ -54,6 +55,7 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
+            shown = true;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }

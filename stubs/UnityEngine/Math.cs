@@ -112,6 +112,7 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static float Min(float a, float b) => a < b ? a : b;
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
     }
