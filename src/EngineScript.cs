@@ -809,7 +809,7 @@ public class EngineScript : MonoBehaviour
     /// </summary>
     public void CheckPlayerHand()
     {
-        int ID = Car.Player.GetComponent<PlayerScript>().HandItemID;
+        int ID = Car.Player.HandItemID;
         if(ID >= 7 && ID <= 16)
         {
             if(ID == 14)

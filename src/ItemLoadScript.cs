@@ -911,7 +911,7 @@ public class ItemLoadScript : MonoBehaviour
             {
                 GetObject.transform.localRotation = Quaternion.Euler(-90, 90, 0);
             }
-            if(BoxType == 5 || ItemProperty.ItemIndex == 6)
+            if(BoxType == 5 || BoxType == 6)
             {
                 GetObject.transform.localRotation = Quaternion.Euler(0, -90, 0);
             }
@@ -936,7 +936,7 @@ public class ItemLoadScript : MonoBehaviour
             // Works on InObject rather than a parameter, so the caller must set InObject first, as
             // OnTriggerEnter does.
             GameObject GetObject = InObject;
-            ItemPropertyScript ItemProperty = GetObject.gameObject.GetComponent<ItemPropertyScript>();
+            ItemPropertyScript ItemProperty = GetObject.GetComponent<ItemPropertyScript>();
             // Parent before the loop, because every localPosition set below is relative to this
             // loader's transform.
             GetObject.transform.parent = gameObject.transform;
@@ -1762,7 +1762,7 @@ public class ItemLoadScript : MonoBehaviour
                 GetObject.GetComponent<Rigidbody>().isKinematic = false;                
 
                 // Gives the item a reference to this loader and marks it as loaded.
-                ItemProperty.ItemLoad = gameObject.GetComponent<ItemLoadScript>();
+                ItemProperty.ItemLoad = this;
                 ItemProperty.inItemLoad = true;
 
                 Debug.Log("IsPlaced!");

@@ -94,7 +94,7 @@ public class TraficCar : MonoBehaviour
     if (PointPath != null)
       LockAt.transform.LookAt(PointPath.transform);
     // This uses localRotation, so Angle is measured relative to LockAt's parent.
-    Angle = LockAt.GetComponent<Transform>().transform.localRotation.eulerAngles.y;
+    Angle = LockAt.transform.localRotation.eulerAngles.y;
 
     // eulerAngles.y is in 0..360: 200 becomes -43, 330 becomes -30 and 90 becomes 43.
     if (Angle < 317 && Angle > 180)
