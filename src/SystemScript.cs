@@ -143,10 +143,9 @@ public class SystemScript : MonoBehaviour
 	{
 		if (System.IO.File.Exists (Application.persistentDataPath + "/config.xml")) 
 		{
-			XElement xml = null;
 				// Every attribute below must exist; a missing one makes Attribute return null and
 				// the .Value access throw, leaving earlier fields already overwritten.
-				xml = XDocument.Parse (System.IO.File.ReadAllText (Application.persistentDataPath + "/config.xml")).Element("main");
+				XElement xml = XDocument.Parse (System.IO.File.ReadAllText (Application.persistentDataPath + "/config.xml")).Element("main");
 				Sound = int.Parse(xml.Attribute("Sound").Value);
 				SteeringAngle = int.Parse(xml.Attribute("Angle").Value);
 				ControlSet = int.Parse(xml.Attribute("ControlSet").Value);
@@ -251,8 +250,7 @@ public class SystemScript : MonoBehaviour
 	{
 		if (System.IO.File.Exists (Application.persistentDataPath + "/config.xml")) 
 		{
-			XElement xml = null;
-			xml = XDocument.Parse (System.IO.File.ReadAllText (Application.persistentDataPath + "/config.xml")).Element("main");
+			XElement xml = XDocument.Parse (System.IO.File.ReadAllText (Application.persistentDataPath + "/config.xml")).Element("main");
 
 			Sound = int.Parse(xml.Attribute("Sound").Value);
 			SteeringAngle = int.Parse(xml.Attribute("Angle").Value);
@@ -303,12 +301,11 @@ public class SystemScript : MonoBehaviour
 	{
 		if (System.IO.File.Exists (Application.persistentDataPath + "/config.xml")) 
 		{
-			XElement xml = null;
 			// A "root" element marks the oldest format, which stored Money, Language and Fuel as
 			// child elements rather than attributes on "main".
 			if (XDocument.Parse (System.IO.File.ReadAllText (Application.persistentDataPath + "/config.xml")).Element ("root") != null) 
 			{
-				xml = XDocument.Parse (System.IO.File.ReadAllText (Application.persistentDataPath + "/config.xml")).Element("root");
+				XElement xml = XDocument.Parse (System.IO.File.ReadAllText (Application.persistentDataPath + "/config.xml")).Element("root");
 				Money = int.Parse(xml.Element ("Money").Value);
 				// Players converting from the oldest format get 500 added, so a saved 1200 becomes
 				// 1700 before the new file is written.
