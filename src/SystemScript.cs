@@ -182,39 +182,39 @@ public class SystemScript : MonoBehaviour
 				wheelColor[3].y = float.Parse(xml.Attribute("G_4").Value, CultureInfo.InvariantCulture);
 				wheelColor[3].z = float.Parse(xml.Attribute("B_4").Value, CultureInfo.InvariantCulture);
 				///// engine /////
-				XElement all = xml.Element("Engine_1");
+				XElement engine = xml.Element("Engine_1");
 				// E_1..E_13 and EC_1..EC_13 map to indexes 0..12, so both arrays need at least 13
 				// entries.
-				EngineObjects[0] = int.Parse(all.Attribute("E_1").Value);
-				EngineObjects[1] = int.Parse(all.Attribute("E_2").Value);
-				EngineObjects[2] = int.Parse(all.Attribute("E_3").Value);
-				EngineObjects[3] = int.Parse(all.Attribute("E_4").Value);
-				EngineObjects[4] = int.Parse(all.Attribute("E_5").Value);
-				EngineObjects[5] = int.Parse(all.Attribute("E_6").Value);
-				EngineObjects[6] = int.Parse(all.Attribute("E_7").Value);
-				EngineObjects[7] = int.Parse(all.Attribute("E_8").Value);
-				EngineObjects[8] = int.Parse(all.Attribute("E_9").Value);
-				EngineObjects[9] = int.Parse(all.Attribute("E_10").Value);
-				EngineObjects[10] = int.Parse(all.Attribute("E_11").Value);
-				EngineObjects[11] = int.Parse(all.Attribute("E_12").Value);
-				EngineObjects[12] = int.Parse(all.Attribute("E_13").Value);
-				EngineObjectsCondition[0] = int.Parse(all.Attribute("EC_1").Value);
-				EngineObjectsCondition[1] = int.Parse(all.Attribute("EC_2").Value);
-				EngineObjectsCondition[2] = int.Parse(all.Attribute("EC_3").Value);
-				EngineObjectsCondition[3] = int.Parse(all.Attribute("EC_4").Value);
-				EngineObjectsCondition[4] = int.Parse(all.Attribute("EC_5").Value);
-				EngineObjectsCondition[5] = int.Parse(all.Attribute("EC_6").Value);
-				EngineObjectsCondition[6] = int.Parse(all.Attribute("EC_7").Value);
-				EngineObjectsCondition[7] = int.Parse(all.Attribute("EC_8").Value);
-				EngineObjectsCondition[8] = int.Parse(all.Attribute("EC_9").Value);
-				EngineObjectsCondition[9] = int.Parse(all.Attribute("EC_10").Value);
-				EngineObjectsCondition[10] = int.Parse(all.Attribute("EC_11").Value);
-				EngineObjectsCondition[11] = int.Parse(all.Attribute("EC_12").Value);
-				EngineObjectsCondition[12] = int.Parse(all.Attribute("EC_13").Value);
+				EngineObjects[0] = int.Parse(engine.Attribute("E_1").Value);
+				EngineObjects[1] = int.Parse(engine.Attribute("E_2").Value);
+				EngineObjects[2] = int.Parse(engine.Attribute("E_3").Value);
+				EngineObjects[3] = int.Parse(engine.Attribute("E_4").Value);
+				EngineObjects[4] = int.Parse(engine.Attribute("E_5").Value);
+				EngineObjects[5] = int.Parse(engine.Attribute("E_6").Value);
+				EngineObjects[6] = int.Parse(engine.Attribute("E_7").Value);
+				EngineObjects[7] = int.Parse(engine.Attribute("E_8").Value);
+				EngineObjects[8] = int.Parse(engine.Attribute("E_9").Value);
+				EngineObjects[9] = int.Parse(engine.Attribute("E_10").Value);
+				EngineObjects[10] = int.Parse(engine.Attribute("E_11").Value);
+				EngineObjects[11] = int.Parse(engine.Attribute("E_12").Value);
+				EngineObjects[12] = int.Parse(engine.Attribute("E_13").Value);
+				EngineObjectsCondition[0] = int.Parse(engine.Attribute("EC_1").Value);
+				EngineObjectsCondition[1] = int.Parse(engine.Attribute("EC_2").Value);
+				EngineObjectsCondition[2] = int.Parse(engine.Attribute("EC_3").Value);
+				EngineObjectsCondition[3] = int.Parse(engine.Attribute("EC_4").Value);
+				EngineObjectsCondition[4] = int.Parse(engine.Attribute("EC_5").Value);
+				EngineObjectsCondition[5] = int.Parse(engine.Attribute("EC_6").Value);
+				EngineObjectsCondition[6] = int.Parse(engine.Attribute("EC_7").Value);
+				EngineObjectsCondition[7] = int.Parse(engine.Attribute("EC_8").Value);
+				EngineObjectsCondition[8] = int.Parse(engine.Attribute("EC_9").Value);
+				EngineObjectsCondition[9] = int.Parse(engine.Attribute("EC_10").Value);
+				EngineObjectsCondition[10] = int.Parse(engine.Attribute("EC_11").Value);
+				EngineObjectsCondition[11] = int.Parse(engine.Attribute("EC_12").Value);
+				EngineObjectsCondition[12] = int.Parse(engine.Attribute("EC_13").Value);
 
-				EngineOil = int.Parse(all.Attribute("Oil").Value);
-				EngineAntiFreeze = int.Parse(all.Attribute("AntiFreeze").Value);
-				EngineBrakeWater = int.Parse(all.Attribute("BrakeWater").Value);
+				EngineOil = int.Parse(engine.Attribute("Oil").Value);
+				EngineAntiFreeze = int.Parse(engine.Attribute("AntiFreeze").Value);
+				EngineBrakeWater = int.Parse(engine.Attribute("BrakeWater").Value);
 
 				///// Box_1 /////
 				XElement box1 = xml.Element("Chest_1");
