@@ -155,7 +155,7 @@ public class CanvasScript : MonoBehaviour
     public void SelectRoom(int roomIndex)
     {
         //Если кнопку выхода нажали в самой игре, то завершить езду была выбрана и загрузка данных
-        int _buttonExitInGame = selectedRoom;
+        int _previousRoom = selectedRoom;
         
         //Если комната уже на обучении, то переключить на первую страницу
         if(selectedRoom == 2)
@@ -180,9 +180,9 @@ public class CanvasScript : MonoBehaviour
             //Если кнопка завершения езды и вывалила окно сборки
             if(roomIndex == 0)
             {
-                // _buttonExitInGame is the room before the switch, so this runs only when leaving
-                // room 1 for room 0: control is reset, sound reapplied and settings saved.
-                if (_buttonExitInGame == 1)
+                // Only when leaving room 1 for room 0: control is reset, sound reapplied and
+                // settings saved.
+                if (_previousRoom == 1)
                 {
                     Player.ResetCarControl();
 
